@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.Video;
+using UnityEngine.UI;
+
+public class VideoStoryHandler : MonoBehaviour
+{
+    public VideoPlayer player;
+    public RawImage image;
+    private RenderTexture text;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // The render texture matches the clip's pixel size and has no depth buffer; player.clip
+        // must be set before Start.
+        text = new RenderTexture((int)player.clip.width, (int)player.clip.height, 0);
+        player.targetTexture = text;
+        image.texture = text;
+        var scale = image.transform.localScale;
+        image.transform.localScale = scale;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
