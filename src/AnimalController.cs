@@ -94,21 +94,25 @@ public class AnimalController : MonoBehaviour
         // toward the opposite side.
         if (transform.localPosition.x < -600)
         {
+            play = true;
             direction = new Vector3(Random.Range(60f, 360f), Random.Range(-360f, 360f), 0);
         }
 
         if (transform.localPosition.x > 600)
         {
+            play = true;
             direction = new Vector3(Random.Range(-360f, -60f), Random.Range(-360f, 360f), 0);
         }
 
         if (transform.localPosition.y > 300)
         {
+            play = true;
             direction = new Vector3(Random.Range(-360f, 360f), Random.Range(-360f, -60f), 0);
         }
 
         if (transform.localPosition.y < -300)
         {
+            play = true;
             direction = new Vector3(Random.Range(-360f, 360f), Random.Range(60f, 360f), 0);
         }
     }

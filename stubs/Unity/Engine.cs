@@ -84,9 +84,14 @@ namespace UnityEngine
             Input.Reset();
             Random.InitState(0);
             Physics2D.Reset();
+            // A new run starts in a fresh domain: the scripts' static fields are back at their defaults.
+            foreach (var f in scriptTypes.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             Android.Permission.Reset();
             Facebook.Unity.FB.Reset();
         }
+
+        internal static readonly HashSet<Type> scriptTypes = new HashSet<Type>();
 
         internal static IEnumerable<T> Live<T>() =>
             objects.Where(g => g.loaded && g.activeInHierarchy).SelectMany(g => g.components).OfType<T>();

@@ -136,6 +136,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type);
+            if (type.Assembly != typeof(GameObject).Assembly) Engine.scriptTypes.Add(type);
             c.gameObject = this;
             components.Add(c);
             if (loaded && activeInHierarchy) Engine.AwakeComponent(c);
