@@ -28,6 +28,9 @@ namespace DG.Tweening
         // Sets the target to the given share (0 to 1, eased) of the way.
         internal abstract void Apply(float t);
 
+        // The target was destroyed (a tween without a target, such as a sequence, asks its parts).
+        internal virtual bool TargetGone => target is Transform t && t == null;
+
         internal static float Evaluate(Ease ease, float t)
         {
             switch (ease)
@@ -171,16 +174,16 @@ namespace DG.Tweening
             foreach (var (tween, at) in items)
             {
                 if (now < at) break;
-                if (!tween.started) { tween.started = true; tween.Begin(); }
                 float local = now - at - tween.delay;
                 if (local < 0) continue;
-                bool last = local >= tween.duration;
+                if (!tween.started) { tween.started = true; tween.Begin(); }
+                bool last = t >= 1 || local >= tween.duration;
                 tween.Apply(last ? 1 : Evaluate(tween.ease, local / tween.duration));
                 if (last && !tween.complete) { tween.complete = true; tween.onComplete?.Invoke(); }
             }
         }
 
-        internal bool HasDestroyedTarget() => items.Exists(i => i.tween.target == null);
+        internal override bool TargetGone => items.Exists(i => i.tween.TargetGone);
     }
 
     public class DOTween
@@ -226,7 +229,8 @@ namespace DG.Tweening
             new VectorTweener(target, duration, () => target.localPosition, v => target.localPosition = v, _ => endValue);
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            new VectorTweener(target, duration, () => target.localPosition, v => target.localPosition = v, start => new Vector3(endValue, start.y, start.z));
+            new VectorTweener(target, duration, () => target.localPosition, v => target.localPosition = new Vector3(v.x, target.localPosition.y, target.localPosition.z),
+                start => new Vector3(endValue, start.y, start.z));
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
             new VectorTweener(target, duration, () => target.localScale, v => target.localScale = v, _ => endValue);
@@ -268,8 +272,7 @@ namespace DG.Tweening
         {
             foreach (var t in tweens.ToArray())
             {
-                bool gone = t.target is Transform tr ? tr == null : t is Sequence s && s.HasDestroyedTarget();
-                if (gone || t.Advance(Time.deltaTime)) tweens.Remove(t);
+                if (t.TargetGone || t.Advance(Time.deltaTime)) tweens.Remove(t);
             }
         }
     }
