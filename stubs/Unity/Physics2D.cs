@@ -7,7 +7,8 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool IsTouching(Collider2D collider) => Physics2D.Overlap(this, collider);
+        // As in Unity, the answer comes from the last physics step, not from where the objects are now.
+        public bool IsTouching(Collider2D collider) => Physics2D.Touching(this, collider);
 
         internal virtual float WorldRadius => 0;
     }
@@ -21,7 +22,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+                return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
             }
         }
     }
@@ -29,6 +30,8 @@ namespace UnityEngine
     internal static class Physics2D
     {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        internal static bool Touching(Collider2D a, Collider2D b) => touching.Contains((a, b)) || touching.Contains((b, a));
 
         internal static bool Overlap(Collider2D a, Collider2D b)
         {
