@@ -43,6 +43,10 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    /// <summary>Sets a field that the scene would serialize.</summary>
+    protected static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+
     /// <summary>Runs frames of 1/50 s for the given time.</summary>
     protected static void Run(float seconds, float frame = 0.02f)
     {

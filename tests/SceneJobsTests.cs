@@ -20,10 +20,6 @@ public class SceneJobsTests : GameTest
         Make("BackgroundMusicPlayer", null, typeof(AudioSource), typeof(AudioSource), typeof(BackgroundMusicPlayer));
     }
 
-    // Sets a field that the scene would serialize.
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
-
     // Job 2: events reach both services with their parameters; first openings and passed screens are logged once.
     [Fact]
     public void TrackerLogsEventsToBothServicesAndOnceOnlyEventsOnce()

@@ -62,10 +62,10 @@ public class TweenTests : GameTest
     {
         Screen.SetResolution(768, 1024, false);
         var a = Animated(type, new Vector3(100, 50), 1, delay);
-        type.GetField("isFrom").SetValue(a, isFrom);
-        type.GetField("relative").SetValue(a, relative);
-        type.GetField("deltaX").SetValue(a, 400f);
-        type.GetField("deltaY").SetValue(a, -200f);
+        Set(a, "isFrom", isFrom);
+        Set(a, "relative", relative);
+        Set(a, "deltaX", 400f);
+        Set(a, "deltaY", -200f);
 
         Engine.Frame(0.02f);
         Run(delay / 2);

@@ -40,7 +40,7 @@ namespace UnityEngine
             Time.frameCount++;
             foreach (var g in objects.Where(g => !g.loaded).ToList()) Awaken(g);
 
-            foreach (var b in Live<Behaviour>().Where(b => b.enabled && !b.started).ToList())
+            foreach (var b in Live<Behaviour>().ToList())
             {
                 if (b.started || !b.enabled || !b.gameObject.activeInHierarchy || b.destroyed) continue;
                 b.started = true;
@@ -48,8 +48,8 @@ namespace UnityEngine
             }
             Physics2D.Step();
             ParticleSystem.StepAll();
-            foreach (var b in Live<Behaviour>().Where(b => b.enabled && b.started).ToList())
-                if (!b.destroyed && b.enabled && b.gameObject.activeInHierarchy) Messages.Send(b, "Update");
+            foreach (var b in Live<Behaviour>().ToList())
+                if (b.started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy) Messages.Send(b, "Update");
 
             foreach (var m in objects.Where(g => g.loaded).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
             {
@@ -265,7 +265,6 @@ namespace UnityEngine
                 if (!stack.Peek().MoveNext()) { stack.Pop(); continue; }
                 object y = stack.Peek().Current;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
-                if (y is Coroutine) continue;
                 waitingFor = y;
                 yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;

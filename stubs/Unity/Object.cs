@@ -54,7 +54,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 
-        internal Object ShallowCopy() => (Object)MemberwiseClone();
         public override string ToString() => name;
     }
 
@@ -113,8 +112,6 @@ namespace UnityEngine
         internal bool isAsset;
         internal bool keptOnLoad;
         internal bool loaded;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
