@@ -179,19 +179,24 @@ public class SceneJobsTests : GameTest
         Assert.Equal(all, PlayerPrefs.GetString("UnlockedAllLetters", ""));
     }
 
-    // Job 13: a scene button plays the click sound and opens its scene after the fade.
+    // Job 13: a scene button plays the click sound and opens its scene once after the fade, tapped twice.
     [Fact]
     public void SceneChangerPlaysTheClickAndOpensItsScene()
     {
+        int built = 0;
+        Engine.RegisterScene("Storytelling", () => built++);
         Load("Home", () => Make("Button", null, typeof(SceneChanger)));
         var changer = GameObject.Find("Button").GetComponent<SceneChanger>();
         changer.sceneToLoad = "Storytelling";
         changer.ChangeScene();
         Assert.True(SoundPlayed("Audio/audio_back"));
         Run(0.2f);
+        changer.ChangeScene();
         Assert.Equal("Home", ActiveScene);
         Run(0.2f);
         Assert.Equal("Storytelling", ActiveScene);
+        Run(0.4f);
+        Assert.Equal(1, built);
     }
 
     // Job 16: the button's clip plays on the main camera's AudioSource.

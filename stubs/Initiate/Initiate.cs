@@ -1,12 +1,17 @@
 // Replacement for the scene fader Initiate: only time passes (no renderer), faster for a larger speed, then the scene loads.
+// While a fade is on, until its scene has loaded, another fade is not started.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public static class Initiate
 {
+    // The fade that is on; it is destroyed as its scene loads, and by Engine.Reset, as a new run would.
+    static Fader fader;
+
     public static void Fade(string scene, Color col, float multiplier)
     {
-        var fader = new GameObject("Fader").AddComponent<Fader>();
+        if (fader != null) return;
+        fader = new GameObject("Fader").AddComponent<Fader>();
         Object.DontDestroyOnLoad(fader.gameObject);
         fader.scene = scene;
         fader.speed = multiplier;
