@@ -29,15 +29,17 @@ public class MotionTests : GameTest
         Assert.InRange(floater.transform.localPosition.y, 15f, 25f);
     }
 
-    // Job 15: a bouncing float turns back at the centre plus or minus delta.
-    [Fact]
-    public void FloatObjectBouncesBetweenItsBounds()
+    // Job 15: a bouncing float turns back at the centre plus or minus delta, half of it when bidirectional.
+    [Theory]
+    [InlineData(false, 25f, 50f, 75f, 100f, 75f, 50f, 25f, 0f)]
+    [InlineData(true, 25f, 50f, 25f, 0f, -25f, -50f, -25f, 0f)]
+    public void FloatObjectBouncesBetweenItsBounds(bool bidirectional, params float[] expected)
     {
-        var floater = Add<FloatObject>("Cloud", f => { f.duration = 1; f.delta = new Vector2(0, 100); f.startOnAwake = true; });
+        var floater = Add<FloatObject>("Cloud", f => { f.duration = 1; f.delta = new Vector2(0, 100); f.bidirectional = bidirectional; f.startOnAwake = true; });
         Run(0.04f);
-        float[] ys = new float[4];
-        for (int i = 0; i < 4; i++) { Engine.Frame(1f); ys[i] = floater.transform.localPosition.y; }
-        Assert.Equal(new float[] { 100, 0, -100, 0 }, ys);
+        float[] ys = new float[8];
+        for (int i = 0; i < 8; i++) { Engine.Frame(0.5f); ys[i] = floater.transform.localPosition.y; }
+        Assert.Equal(expected, ys);
     }
 
     // Job 15: the rays spin at 100 degrees a second.
@@ -67,17 +69,19 @@ public class MotionTests : GameTest
         Assert.InRange(maxY, 0, 310);
     }
 
-    // Job 15: the strip slides to its end after half a second, then opens its scene.
-    [Fact]
-    public void StripMoverSlidesThenOpensItsScene()
+    // Job 15: the strip slides to its end after half a second, then opens its scene; with none it stays.
+    [Theory]
+    [InlineData("Map", "Map")]
+    [InlineData("", "Scene")]
+    public void StripMoverSlidesThenOpensItsScene(string sceneToOpenAtEnd, string sceneAfter)
     {
-        var strip = Add<StripMover>("Strip", s => { s.finalXPos = -1000; s.animTime = 1; s.sceneToOpenAtEnd = "Map"; });
+        var strip = Add<StripMover>("Strip", s => { s.finalXPos = -1000; s.animTime = 1; s.sceneToOpenAtEnd = sceneToOpenAtEnd; });
         strip.transform.localPosition = new Vector3(0, 50, 0);
         Run(1.02f);
         Assert.InRange(strip.transform.localPosition.x, -560f, -440f);
         Assert.Equal(50, strip.transform.localPosition.y);
         Run(0.6f);
-        Assert.Equal("Map", ActiveScene);
+        Assert.Equal(sceneAfter, ActiveScene);
     }
 
     // Job 15: the background scrolls left and, once a tile is past, comes back with its tiles swapped.

@@ -8,8 +8,9 @@ public class RunnerTests : RunnerScene
 {
     static bool Wrong(StaticObjectController i) => i.gameObject.tag == "Letter" && i.GetLetter() != PlayerPrefs.GetString("LetterToPlay", "");
 
-    // Job 9: the tutorial shows the letter, spawning starts, a tap jumps; ten right letters win. After t the
-    // assessment game opens and nothing is unlocked; otherwise FeedbackPos opens with the next letter unlocked.
+    // Job 9: the tutorial shows the letter, spawning starts, a tap jumps (not again in the air); ten right
+    // letters win. After t the assessment game opens and nothing is unlocked; otherwise FeedbackPos opens with
+    // the next letter unlocked.
     [Theory]
     [InlineData("s", "FeedbackPos", "a", "s")]
     [InlineData("t", "AssestmentGame", "t", "none")]
@@ -31,6 +32,7 @@ public class RunnerTests : RunnerScene
         Run(0.6f);
         Assert.True(sema.transform.position.y > 500);
         Assert.Equal("Sema_jump", sema.transform.GetChild(0).GetComponent<Animator>().state);
+        sema.OnScreenClick();
         Run(0.5f);
         Assert.Equal(240, sema.transform.position.y, 3);
         Assert.Equal("run", sema.state);

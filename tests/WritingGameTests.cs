@@ -100,6 +100,7 @@ public partial class WritingGameTests : GameTest
         Assert.Equal(0, strokes.childCount);
         Assert.Null(GameObject.Find("Path2"));
         Assert.Equal(1, GameObject.Find("Hand").GetComponent<Image>().color.a);
+        Assert.All(Markers(1).Cast<Transform>(), m => Assert.Equal(1, m.GetComponent<Image>().color.a));
 
         Stroke(Paths[0]);
         Assert.NotNull(GameObject.Find("Path2"));
@@ -156,6 +157,7 @@ public partial class WritingGameTests : GameTest
     [InlineData("o", 1, true, 300f, 700f, 300f, 300f, 300f, 700f)]
     [InlineData("n", 2, true, 500f, 600f, 700f, 600f, 700f, 800f)]
     [InlineData("t", 2, false, 500f, 600f, 700f, 600f, 700f, 800f)]
+    [InlineData("t", 2, true, 500f, 600f, 700f, 600f)]
     [InlineData("i", 2, true, 500f, 600f)]
     [InlineData("n", 2, false, 500f, 600f)]
     public void StrokeRulesByLetterAndPath(string letter, int path, bool accepted, params float[] xy)
