@@ -15,14 +15,19 @@ public class BackgroundMusicPlayer : MonoBehaviour
 
     private void Awake()
     {
-        // Only the first instance is kept across scene loads; later instances stay tied to their
-        // scene but still start playback below.
+        // Only the first instance is kept across scene loads; a later instance is destroyed before
+        // it plays.
         if (!createdBGPlayer)
         {
             DontDestroyOnLoad(gameObject);
             createdBGPlayer = true;
             
             Debug.Log("Awake: " + gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+            return;
         }
         
         PlayCommonBgMusic();

@@ -1409,9 +1409,8 @@ public class LineDrawer : MonoBehaviour
         // lista di avoid areas
         List<Rect> avoidAreaRects = new List<Rect>();
 
-        // Unlike GetMarkerNumTouchIsOn, this reads avoidAreaContainer with no null check, so it
-        // must be set when a stroke is checked.
-        int avoidAreaCount = avoidAreaContainer.childCount;
+        // As in GetMarkerNumTouchIsOn, a scene without an avoid area container has no avoid areas.
+        int avoidAreaCount = avoidAreaContainer != null ? avoidAreaContainer.childCount : 0;
         for (i = 0; i < avoidAreaCount; i++)
         {
             Transform avoidAreaTran = avoidAreaContainer.GetChild(i).transform;

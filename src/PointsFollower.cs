@@ -79,12 +79,12 @@ public class PointsFollower : MonoBehaviour {
 	void HideParticles(Transform child){
 		// The particles are hidden by swapping in an empty texture; the object stays active.
 		child.GetComponent<UIParticleSystem>().particleTexture = Resources.Load("WritingGame/imgTutorial/part_void") as Texture;
-		child.GetComponent<UIParticleSystem>().particleSprite = Resources.Load("WritingGame/imgTutorial/part_void") as Sprite;
+		child.GetComponent<UIParticleSystem>().particleSprite = Resources.Load<Sprite>("WritingGame/imgTutorial/part_void");
 	}
 
 	void ShowParticles(Transform child){
 		child.GetComponent<UIParticleSystem>().particleTexture = Resources.Load("WritingGame/imgTutorial/part1") as Texture;
-		child.GetComponent<UIParticleSystem>().particleSprite = Resources.Load("WritingGame/imgTutorial/part1") as Sprite;
+		child.GetComponent<UIParticleSystem>().particleSprite = Resources.Load<Sprite>("WritingGame/imgTutorial/part1");
 		child.gameObject.SetActive(true);
 	}
 }

@@ -15,20 +15,19 @@ public class PulseObject : AnimateObject
         }
         isAnimating = true;
         
-        var originalScaleX = transform.localScale.x;
-        var originalScaleZ = transform.localScale.x;
+        var originalScale = transform.localScale;
         // pulseScale is a multiplier; for example scale 2 with pulseScale 1.2 peaks at 2.4.
-        var additionScaleX = originalScaleX * pulseScale;
-        var additionScaleZ = originalScaleZ * pulseScale;
+        var additionScale = originalScale * pulseScale;
 
         var mySequence = DOTween.Sequence();
-        mySequence.Append(transform.DOScale(new Vector3(additionScaleX, additionScaleZ), duration))
-            .Append(transform.DOScale(new Vector3(originalScaleX, originalScaleZ), duration))
+        mySequence.Append(transform.DOScale(additionScale, duration))
+            .Append(transform.DOScale(originalScale, duration))
             .SetLoops(loop ? -1 : 1).OnComplete(AnimationComplete);
         mySequence.Play();
         
-        // The guard clears after one duration, but the sequence lasts two.
-        Invoke("SetAnimatingFalse", duration);
+        // The guard clears when the two-step sequence ends; a looping pulse never ends.
+        if (!loop)
+            Invoke("SetAnimatingFalse", duration * 2);
     }
 
     private void SetAnimatingFalse()

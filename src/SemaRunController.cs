@@ -115,8 +115,8 @@ public class SemaRunController : MonoBehaviour {
         Sequence s = DOTween.Sequence();
         // The jump takes 0.4 s up and 0.6 s down, 1.0 s in total. The run animation starts at 0.9
         // s, just before landing.
-        s.Append(transform.DOMove(jumpPosRef, 0.4f, false)).SetEase(Ease.OutQuad);
-        s.Append(transform.DOMove(startPosRef, 0.6f, false)).OnComplete(OnJumpEnded).SetEase(Ease.InSine);
+        s.Append(transform.DOMove(jumpPosRef, 0.4f, false).SetEase(Ease.OutQuad));
+        s.Append(transform.DOMove(startPosRef, 0.6f, false).SetEase(Ease.InSine)).OnComplete(OnJumpEnded);
         s.Play();
 
         // riproduco animazione salto

@@ -285,6 +285,15 @@ public class Spawner : MonoBehaviour
 
     void MoveRandomObject(GameObject container)
     {
+        // With no eligible child (all moving, or only Turbo-tagged ones after the turbo was taken)
+        // nothing is sent this time.
+        bool anyEligible = false;
+        foreach (Transform child in container.transform)
+            if (!child.GetComponent<StaticObjectController>().isMoving && !(sema.turboTaken && child.gameObject.tag == "Turbo"))
+                anyEligible = true;
+        if (!anyEligible)
+            return;
+
         int howMany = container.transform.childCount;
         // Any child index from 0 to childCount - 1, since the int upper bound is excluded.
         int chosenOne = Random.Range(0, howMany);

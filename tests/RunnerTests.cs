@@ -28,12 +28,15 @@ public class RunnerTests : RunnerScene
         Assert.Equal("run", sema.state);
         Assert.Contains(letters.Cast<Transform>(), t => t.GetComponent<StaticObjectController>().isMoving);
 
+        // The jump rises 300 with an ease-out (three quarters at half its 0.4 s) and falls with an ease-in.
         sema.OnScreenClick();
-        Run(0.6f);
-        Assert.True(sema.transform.position.y > 500);
+        Run(0.2f);
+        Assert.Equal(465, sema.transform.position.y, 0);
+        Run(0.5f);
+        Assert.Equal(452, sema.transform.position.y, 0);
         Assert.Equal("Sema_jump", sema.transform.GetChild(0).GetComponent<Animator>().state);
         sema.OnScreenClick();
-        Run(0.5f);
+        Run(0.4f);
         Assert.Equal(240, sema.transform.position.y, 3);
         Assert.Equal("run", sema.state);
         Assert.Equal("Sema_Run", sema.transform.GetChild(0).GetComponent<Animator>().state);
@@ -111,6 +114,20 @@ public class RunnerTests : RunnerScene
         Assert.Equal(160, sema.transform.position.x, 3);
         sema.OnScreenClick();
         Assert.Equal("jump", sema.state);
+    }
+
+    // Spawner: a spawn while every letter tile is crossing (skin 1 sends only letters) sends nothing; the
+    // next one, once the tiles are back, sends one.
+    [Fact]
+    public void SpawnWithEveryItemMovingSendsNothing()
+    {
+        LoadRunner("a");
+        Run(7.5f);
+        foreach (Transform tile in letters) tile.GetComponent<StaticObjectController>().StartMove();
+        Run(2.5f);
+        Assert.All(letters.Cast<Transform>(), t => Assert.True(t.GetComponent<StaticObjectController>().isMoving));
+        Run(2.5f);
+        Assert.Single(letters.Cast<Transform>(), t => t.GetComponent<StaticObjectController>().isMoving);
     }
 
     // GuiManager: a wrong letter at zero costs nothing; icon n is full while n <= points, lit while n <= lives.

@@ -54,7 +54,7 @@ public class SceneJobsTests : GameTest
         Assert.Equal(1, Count("FB.LogAppEvent SceneOpened_FirstTime {Scene=Map"));
     }
 
-    // Job 3: the first player survives scene loads, switches tracks and sets the volume.
+    // Job 3: the first player survives scene loads (a scene's own player is dropped), switches tracks and sets the volume.
     [Fact]
     public void BackgroundMusicPlayerSurvivesLoadsAndSwitchesTracks()
     {
@@ -63,7 +63,7 @@ public class SceneJobsTests : GameTest
         Assert.True(Music()[0].isPlaying);
 
         Load("Home", () => Make("BackgroundMusicPlayer", null, typeof(AudioSource), typeof(AudioSource), typeof(BackgroundMusicPlayer)));
-        Load("Map", () => { });
+        Engine.Frame(0.02f);
         Assert.Same(first, Object.FindObjectsOfType<BackgroundMusicPlayer>().Single());
 
         first.PlayGameBgMusic();

@@ -77,22 +77,29 @@ public class TweenTests : GameTest
         Assert.Equal(1, done);
     }
 
-    // Job 14: a pulse grows by pulseScale and shrinks back (one duration each) and completes; a call
-    // while it runs is ignored.
-    [Fact]
-    public void PulseObjectGrowsAndShrinksBackOnce()
+    // Job 14: a pulse grows by pulseScale on each axis and shrinks back (one duration each) and completes,
+    // or loops; a call while it runs, in either half, is ignored.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PulseObjectGrowsAndShrinksBackOnce(bool loop)
     {
         var a = (PulseObject)Animated(typeof(PulseObject), Vector3.zero, 0.5f);
         a.pulseScale = 1.5f;
-        a.transform.localScale = new Vector3(2, 2, 2);
+        a.loop = loop;
+        a.transform.localScale = new Vector3(2, 3, 1);
 
         Run(0.3f);
         a.Animate();
         Run(0.22f);
         Near(3, a.transform.localScale.x);
-        Run(0.6f);
-        Assert.Equal(2, a.transform.localScale.x, 4);
-        Assert.Equal(1, done);
+        Near(4.5f, a.transform.localScale.y);
+        Near(1.5f, a.transform.localScale.z);
+        Run(0.2f);
+        a.Animate();
+        Run(loop ? 1.3f : 0.4f);
+        Assert.Equal(new Vector3(2, 3, 1), a.transform.localScale);
+        Assert.Equal(loop ? 0 : 1, done);
     }
 
     // Job 14: a vibration dips deltaX to the left and back, touching only x, then completes.

@@ -168,4 +168,15 @@ public partial class WritingGameTests : GameTest
         Stroke(Points(xy));
         Assert.Equal(accepted, GameObject.Find("Path2") != null);
     }
+
+    // LineDrawer in a letter without an avoid area container, which Start allows: a correct stroke is accepted.
+    [Fact]
+    public void CorrectStrokePassesWithoutAnAvoidArea()
+    {
+        Open("n");
+        Run(8);
+        GameObject.Find("Letter(Clone)").GetComponent<LineDrawer>().avoidAreaContainer = null;
+        Stroke(Paths[0]);
+        Assert.NotNull(GameObject.Find("Path2"));
+    }
 }
