@@ -34,7 +34,7 @@ public class MapTests : GameTest
         Engine.Frame(0.02f);
     }
 
-    // Job 5: Sema stands on the saved portal, the map shows that portal's third for the screen and
+    // Sema stands on the saved portal, the map shows that portal's third for the screen and
     // CanvasScaler at hand (16:9 matches height, 4:3 "ipad" matches width), music at normal volume,
     // UseFastEnter reset.
     [Theory]
@@ -52,7 +52,7 @@ public class MapTests : GameTest
         Assert.Equal(0.7f, GameObject.Find("BackgroundMusicPlayer").GetComponents<AudioSource>()[0].volume);
     }
 
-    // Job 5: after 1.2 s Sema hops to the highlighted letter (in the game always the next portal),
+    // After 1.2 s Sema hops to the highlighted letter (in the game always the next portal),
     // arcing up and landing beside the portal, facing the way it goes, and saves its place after each hop. A hop
     // started by JumpToLetter steps on portal by portal toward PortalFinalLetter, either way.
     // Nothing highlighted or already there: no hop. The map stays put.
@@ -90,7 +90,7 @@ public class MapTests : GameTest
         Assert.Equal(hops == "" ? null : "SemaJumpAnimation", sema.GetComponent<Animator>().state);
     }
 
-    // Job 5: from e or k the map slides first (its MoveObject) and Sema hops 0.6 s later.
+    // From e or k the map slides first (its MoveObject) and Sema hops 0.6 s later.
     [Theory]
     [InlineData("e", "h")]
     [InlineData("k", "f")]

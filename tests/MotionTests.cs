@@ -16,7 +16,7 @@ public class MotionTests : GameTest
         return component;
     }
 
-    // Job 15: a sine float reaches +delta at half its period and is back at the centre at the end of it.
+    // A sine float reaches +delta at half its period and is back at the centre at the end of it.
     [Fact]
     public void FloatObjectFollowsASine()
     {
@@ -29,7 +29,7 @@ public class MotionTests : GameTest
         Assert.InRange(floater.transform.localPosition.y, 15f, 25f);
     }
 
-    // Job 15: a bouncing float turns back at the centre plus or minus delta, half of it when bidirectional.
+    // A bouncing float turns back at the centre plus or minus delta, half of it when bidirectional.
     [Theory]
     [InlineData(false, 25f, 50f, 75f, 100f, 75f, 50f, 25f, 0f)]
     [InlineData(true, 25f, 50f, 25f, 0f, -25f, -50f, -25f, 0f)]
@@ -42,7 +42,7 @@ public class MotionTests : GameTest
         Assert.Equal(expected, ys);
     }
 
-    // Job 15: the rays spin at 100 degrees a second.
+    // The rays spin at 100 degrees a second.
     [Fact]
     public void RayRotatorSpins()
     {
@@ -51,7 +51,7 @@ public class MotionTests : GameTest
         Assert.Equal(90, rays.transform.rotation.eulerAngles.z, 1);
     }
 
-    // Job 15: an animal wanders and stays inside its borders (±600, ±300), turning back when past one.
+    // An animal wanders and stays inside its borders (±600, ±300), turning back when past one.
     [Fact]
     public void AnimalWandersInsideItsBorders()
     {
@@ -69,7 +69,7 @@ public class MotionTests : GameTest
         Assert.InRange(maxY, 0, 310);
     }
 
-    // Job 15: the strip slides to its end after half a second, then opens its scene; with none it stays.
+    // The strip slides to its end after half a second, then opens its scene; with none it stays.
     [Theory]
     [InlineData("Map", "Map")]
     [InlineData("", "Scene")]
@@ -84,7 +84,7 @@ public class MotionTests : GameTest
         Assert.Equal(sceneAfter, ActiveScene);
     }
 
-    // Job 15: the background scrolls left and, once a tile is past, comes back with its tiles swapped.
+    // The background scrolls left and, once a tile is past, comes back with its tiles swapped.
     [Fact]
     public void ScrollingBackgroundLoops()
     {
@@ -106,7 +106,7 @@ public class MotionTests : GameTest
     static Touch Finger(float x, float y, float dx, float dy, TouchPhase phase) =>
         new Touch { position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy), phase = phase };
 
-    // Job 19: one finger drags; two fingers scale within limits and rotate; lifting them gives dragging back.
+    // One finger drags; two fingers scale within limits and rotate; lifting them gives dragging back.
     [Fact]
     public void DragPinchAndRotate()
     {

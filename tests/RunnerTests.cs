@@ -8,7 +8,7 @@ public class RunnerTests : RunnerScene
 {
     static bool Wrong(StaticObjectController i) => i.gameObject.tag == "Letter" && i.GetLetter() != PlayerPrefs.GetString("LetterToPlay", "");
 
-    // Job 9: the tutorial shows the letter, spawning starts, a tap jumps (not again in the air); ten right
+    // The tutorial shows the letter, spawning starts, a tap jumps (not again in the air); ten right
     // letters win. After t the assessment game opens and nothing is unlocked; otherwise FeedbackPos opens with
     // the next letter unlocked.
     [Theory]
@@ -49,7 +49,7 @@ public class RunnerTests : RunnerScene
         Assert.Equal(mapPos, PlayerPrefs.GetString("SemaMapLetterPos", "none"));
     }
 
-    // Job 9: jumping clears obstacles; wrong letters cost points; three obstacles hit lose the round (FeedbackNeg).
+    // Jumping clears obstacles; wrong letters cost points; three obstacles hit lose the round (FeedbackNeg).
     [Fact]
     public void ThreeObstaclesLose()
     {
@@ -70,7 +70,7 @@ public class RunnerTests : RunnerScene
         Assert.Equal("p", PlayerPrefs.GetString("LastUnlockedLetter", ""));
     }
 
-    // Job 10: a turbo item starts the jet for 10 s: obstacles are ignored, letters sent show the right letter and the
+    // A turbo item starts the jet for 10 s: obstacles are ignored, letters sent show the right letter and the
     // held pointer drags Sema sideways; then Sema returns to its place, cannot be dragged and jumps again.
     [Fact]
     public void TurboFliesForTenSeconds()

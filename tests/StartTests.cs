@@ -3,7 +3,7 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-    // Job 1: the Start scene boots through Facebook init and the Branch session into Home.
+    // The Start scene boots through Facebook init and the Branch session into Home.
     [Fact]
     public void StartSceneInitialisesFacebookAndBranchThenOpensHome()
     {

@@ -22,7 +22,7 @@ public class TweenTests : GameTest
     static void Near(float expected, float actual, float within = 0.1f) =>
         Assert.True(Math.Abs(expected - actual) <= within, $"expected {expected}, got {actual}");
 
-    // Job 14: the scale animations start on enable, wait their delay (PopIn and PopOut have none),
+    // The scale animations start on enable, wait their delay (PopIn and PopOut have none),
     // scale over the duration with the easing (on the sequence, over the tween's own OutQuad) to
     // their end (PopIn from zero back to its scale, PopOut to zero, ScaleTo* to targetScale) and
     // fire the complete event once; a looping one plays again and never completes.
@@ -50,7 +50,7 @@ public class TweenTests : GameTest
         if (loop) Near(half, a.transform.localScale.x, 0.3f);
     }
 
-    // Job 14: MoveObject and MoveObject2 start in Start and move by deltaX/deltaY scaled to the screen
+    // MoveObject and MoveObject2 start in Start and move by deltaX/deltaY scaled to the screen
     // height (1024 of 2048: half): From jumps at once to the offset (added to the place when relative)
     // and comes back; otherwise, after the delay, the object travels there. Then they complete.
     [Theory]
@@ -77,7 +77,7 @@ public class TweenTests : GameTest
         Assert.Equal(1, done);
     }
 
-    // Job 14: a pulse grows by pulseScale on each axis and shrinks back (one duration each) and completes,
+    // A pulse grows by pulseScale on each axis and shrinks back (one duration each) and completes,
     // or loops; a call while it runs, in either half, is ignored.
     [Theory]
     [InlineData(false)]
@@ -102,7 +102,7 @@ public class TweenTests : GameTest
         Assert.Equal(loop ? 0 : 1, done);
     }
 
-    // Job 14: a vibration dips deltaX to the left and back, touching only x, then completes.
+    // A vibration dips deltaX to the left and back, touching only x, then completes.
     [Fact]
     public void VibrateObjectDipsLeftAndBack()
     {
@@ -118,7 +118,7 @@ public class TweenTests : GameTest
         Assert.Equal(1, done);
     }
 
-    // Job 14: a button press swells to its scale and is back at 1 after 0.1 s.
+    // A button press swells to its scale and is back at 1 after 0.1 s.
     [Fact]
     public void ButtonPressingSwellsAndSettlesAtOne()
     {
@@ -136,7 +136,7 @@ public class TweenTests : GameTest
         Assert.Equal(Vector3.one, button.transform.localScale);
     }
 
-    // Job 14: the loading wheel turns clockwise, one turn per timeLoop, forever.
+    // The loading wheel turns clockwise, one turn per timeLoop, forever.
     [Fact]
     public void SpinningLoadingTurnsClockwiseForever()
     {

@@ -27,7 +27,7 @@ public partial class WritingGameTests : GameTest
 
     static Vector3[] Points(float[] xy) => Enumerable.Range(0, xy.Length / 2).Select(i => P(xy[2 * i], xy[2 * i + 1])).ToArray();
 
-    // Job 6: the letter comes in, the hand shows both paths, two rounds of correct strokes unlock
+    // The letter comes in, the hand shows both paths, two rounds of correct strokes unlock
     // and highlight the next letter and open FeedbackPos.
     [Fact]
     public void TracingTheLetterTwiceUnlocksTheNextLetterAndOpensFeedback()
@@ -72,7 +72,7 @@ public partial class WritingGameTests : GameTest
         Assert.Contains("User_Completes_WritingGame {Letter=n", Output);
     }
 
-    // Job 7: a wrong stroke on either path is shrunk away within a second and the letter starts
+    // A wrong stroke on either path is shrunk away within a second and the letter starts
     // again from its first path, where a correct stroke is accepted.
     [Theory]
     [InlineData(1, 300f, 620f, 300f, 500f, 300f, 300f)]               // starts off marker 1
@@ -106,7 +106,7 @@ public partial class WritingGameTests : GameTest
         Assert.NotNull(GameObject.Find("Path2"));
     }
 
-    // Job 8: a tap on Sema's head reloads the level with fast enter (the markers are in place within
+    // A tap on Sema's head reloads the level with fast enter (the markers are in place within
     // half a second); the back button saves Sema's place, clears the highlight and opens the map.
     [Fact]
     public void SemaHeadRestartsTheLevelAndTheBackButtonOpensTheMap()

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
 
-public class SceneJobsTests : GameTest
+public class SceneTests : GameTest
 {
     int Count(string text) => Regex.Matches(Output, Regex.Escape(text)).Count;
 
@@ -20,7 +20,7 @@ public class SceneJobsTests : GameTest
         Make("BackgroundMusicPlayer", null, typeof(AudioSource), typeof(AudioSource), typeof(BackgroundMusicPlayer));
     }
 
-    // Job 2: events reach both services with their parameters; first openings and passed screens are logged once.
+    // Events reach both services with their parameters; first openings and passed screens are logged once.
     [Fact]
     public void TrackerLogsEventsToBothServicesAndOnceOnlyEventsOnce()
     {
@@ -54,7 +54,7 @@ public class SceneJobsTests : GameTest
         Assert.Equal(1, Count("FB.LogAppEvent SceneOpened_FirstTime {Scene=Map"));
     }
 
-    // Job 3: the first player survives scene loads (a scene's own player is dropped), switches tracks and sets the volume.
+    // The first player survives scene loads (a scene's own player is dropped), switches tracks and sets the volume.
     [Fact]
     public void BackgroundMusicPlayerSurvivesLoadsAndSwitchesTracks()
     {
@@ -92,7 +92,7 @@ public class SceneJobsTests : GameTest
         Engine.Frame(0.02f);
     }
 
-    // Job 4: the story plays its video, lowers the music and opens the map after 29.5 s.
+    // The story plays its video, lowers the music and opens the map after 29.5 s.
     [Fact]
     public void StoryOpensTheMapAfterItsTimer()
     {
@@ -111,7 +111,7 @@ public class SceneJobsTests : GameTest
         Assert.Contains("FB.LogAppEvent UserPassedStoryline", Output);
     }
 
-    // Job 4: skipping opens the map at once, without marking the story as seen.
+    // Skipping opens the map at once, without marking the story as seen.
     [Fact]
     public void SkippingTheStoryOpensTheMapWithoutMarkingItSeen()
     {
@@ -125,7 +125,7 @@ public class SceneJobsTests : GameTest
         Assert.DoesNotContain("User_completes_watching_story", Output);
     }
 
-    // Job 11: leaving the runner puts Sema on the played letter, highlights nothing and plays the common music.
+    // Leaving the runner puts Sema on the played letter, highlights nothing and plays the common music.
     [Fact]
     public void RunnerBackButtonSavesSemaAndOpensTheMap()
     {
@@ -144,7 +144,7 @@ public class SceneJobsTests : GameTest
         Assert.Equal("Map", ActiveScene);
     }
 
-    // Job 12: a win unlocks and highlights the next letter, a loss clears the highlight; both open the map.
+    // A win unlocks and highlights the next letter, a loss clears the highlight; both open the map.
     [Fact]
     public void TestGameWinAndLossBackToMap()
     {
@@ -179,7 +179,7 @@ public class SceneJobsTests : GameTest
         Assert.Equal(all, PlayerPrefs.GetString("UnlockedAllLetters", ""));
     }
 
-    // Job 13: a scene button plays the click sound and opens its scene once after the fade, tapped twice.
+    // A scene button plays the click sound and opens its scene once after the fade, tapped twice.
     [Fact]
     public void SceneChangerPlaysTheClickAndOpensItsScene()
     {
@@ -199,7 +199,7 @@ public class SceneJobsTests : GameTest
         Assert.Equal(1, built);
     }
 
-    // Job 16: the button's clip plays on the main camera's AudioSource.
+    // The button's clip plays on the main camera's AudioSource.
     [Fact]
     public void PlayAudioOneShotPlaysOnTheMainCamera()
     {
@@ -213,7 +213,7 @@ public class SceneJobsTests : GameTest
         Assert.Same(clip, GameObject.Find("Main Camera").GetComponent<AudioSource>().lastOneShot);
     }
 
-    // Job 17: the canvas matches width on a taller screen and height on a wider one, swapped when inverted.
+    // The canvas matches width on a taller screen and height on a wider one, swapped when inverted.
     [Theory]
     [InlineData(1080, 2400, false, 0f)]
     [InlineData(1440, 1920, false, 1f)]
@@ -231,7 +231,7 @@ public class SceneJobsTests : GameTest
         Assert.Equal(expected, GameObject.Find("Canvas").GetComponent<CanvasScaler>().matchWidthOrHeight);
     }
 
-    // Job 18: the camera is asked for only while it is not yet allowed.
+    // The camera is asked for only while it is not yet allowed.
     [Fact]
     public void CameraPermissionIsRequestedOnlyOnce()
     {
