@@ -216,11 +216,11 @@ public class GuiManager : MonoBehaviour {
 
         // The upper bound is exclusive, so values run 1 to 99. The three clips get 32, 33 and 34
         // of those values.
-        int casualNumber = Random.Range(1, 100);
-        if(casualNumber < 33){
+        int randomNumber = Random.Range(1, 100);
+        if(randomNumber < 33){
             audioClip = Resources.Load<AudioClip>("Audio/runnergame/hitGeneric1");
         }
-        else if(casualNumber < 66){
+        else if(randomNumber < 66){
             audioClip = Resources.Load<AudioClip>("Audio/runnergame/hitGeneric2");
         }
         else{

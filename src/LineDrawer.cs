@@ -1162,10 +1162,10 @@ public class LineDrawer : MonoBehaviour
     {
         string letter = PlayerPrefs.GetString("LetterToPlay", "");
 
-        GameObject lettInContainer = GameObject.Find("LikeInContainer");
+        GameObject likeInContainer = GameObject.Find("LikeInContainer");
 
-        GameObject parolaScritta = lettInContainer.transform.GetChild(0).gameObject;
-        GameObject parolaDisegnata = lettInContainer.transform.GetChild(1).gameObject;
+        GameObject parolaScritta = likeInContainer.transform.GetChild(0).gameObject;
+        GameObject parolaDisegnata = likeInContainer.transform.GetChild(1).gameObject;
 
         parolaDisegnata.GetComponent<Image>().sprite = Resources.Load<Sprite>("Stickers/images/WritingGame/STICKER_WORDS/" + letter);
         parolaDisegnata.SetActive(true);
@@ -1315,22 +1315,22 @@ public class LineDrawer : MonoBehaviour
         GameObject hand = GameObject.Find("Hand");
         if (Screen.width < 1000)
         {
-            float rateOverTime = 3.0f;
+            float rateOverDistance = 3.0f;
             float shapeRadius = 2.0f;
 
             var emission = hand.transform.GetChild(0).GetComponent<ParticleSystem>().emission;
-            emission.rateOverDistance = rateOverTime;
+            emission.rateOverDistance = rateOverDistance;
             var shape = hand.transform.GetChild(0).GetComponent<ParticleSystem>().shape;
             shape.radius = shapeRadius;
 
 
             emission = hand.transform.GetChild(1).GetComponent<ParticleSystem>().emission;
-            emission.rateOverDistance = rateOverTime;
+            emission.rateOverDistance = rateOverDistance;
             shape = hand.transform.GetChild(1).GetComponent<ParticleSystem>().shape;
             shape.radius = shapeRadius;
 
             emission = hand.transform.GetChild(2).GetComponent<ParticleSystem>().emission;
-            emission.rateOverDistance = rateOverTime;
+            emission.rateOverDistance = rateOverDistance;
             shape = hand.transform.GetChild(2).GetComponent<ParticleSystem>().shape;
             shape.radius = shapeRadius;
         }

@@ -17,10 +17,10 @@ public class PulseObject : AnimateObject
         
         var originalScale = transform.localScale;
         // pulseScale is a multiplier; for example scale 2 with pulseScale 1.2 peaks at 2.4.
-        var additionScale = originalScale * pulseScale;
+        var peakScale = originalScale * pulseScale;
 
         var mySequence = DOTween.Sequence();
-        mySequence.Append(transform.DOScale(additionScale, duration))
+        mySequence.Append(transform.DOScale(peakScale, duration))
             .Append(transform.DOScale(originalScale, duration))
             .SetLoops(loop ? -1 : 1).OnComplete(AnimationComplete);
         mySequence.Play();

@@ -47,8 +47,8 @@ public class SemaMapController : MonoBehaviour {
         int letterIndex = System.Array.IndexOf(portals,initialLetter);
 
         int quadranteOffset;
-        GameObject Canvas =  GameObject.Find("Canvas");
-        if(Canvas.GetComponent<CanvasScaler>().matchWidthOrHeight == 0){
+        GameObject canvas =  GameObject.Find("Canvas");
+        if(canvas.GetComponent<CanvasScaler>().matchWidthOrHeight == 0){
             Debug.Log("caso ipad");
             quadranteOffset = 1280;
         }

@@ -69,15 +69,15 @@ public class Spawner : MonoBehaviour
         string requiredLetter = PlayerPrefs.GetString("LetterToPlay", "");
         float audioWait = 0.1f;
         AudioClip toPlay;
-        // Random.Range with ints excludes the upper bound, so magicRand is 1 to 99. Values 1–32
-        // pick avoid, 33–65 the middle branch and 66–99 jump, roughly a third each.
-        int magicRand = Random.Range(1, 100);
-        if (magicRand < 33)
+        // Random.Range with ints excludes the upper bound, so randomNumber is 1 to 99.
+        // Values 1–32 pick avoid, 33–65 the middle branch and 66–99 jump, roughly a third each.
+        int randomNumber = Random.Range(1, 100);
+        if (randomNumber < 33)
         {
             toPlay = Resources.Load<AudioClip>("Audio/instructions/game/avoid");
             audioWait = 2.8f;
         }
-        else if (magicRand < 66)
+        else if (randomNumber < 66)
         {
             // For s the middle third is split again: 1–49 of 99 give avoid and 50–99 give jump.
             // Every other letter gets remember here.

@@ -76,12 +76,12 @@ public class Tracker : MonoBehaviour
             PlayerPrefs.SetString(sceneName + "_FirstTime", "false");
             PlayerPrefs.Save();
 
-            string objectNamee = "SceneOpened_FirstTime";
-            Dictionary<string, object> dictionaryy = new Dictionary<string, object>();
-            dictionaryy.Add("Scene", sceneName);
-            dictionaryy.Add("Time", System.DateTime.UtcNow.ToString("HH:mm dd MMMM, yyyy"));
-            dictionaryy.Add("App_Version", Application.version);
-            TrackEvent(objectNamee, dictionaryy);
+            string firstTimeObjectName = "SceneOpened_FirstTime";
+            Dictionary<string, object> firstTimeDictionary = new Dictionary<string, object>();
+            firstTimeDictionary.Add("Scene", sceneName);
+            firstTimeDictionary.Add("Time", System.DateTime.UtcNow.ToString("HH:mm dd MMMM, yyyy"));
+            firstTimeDictionary.Add("App_Version", Application.version);
+            TrackEvent(firstTimeObjectName, firstTimeDictionary);
         }
 
 

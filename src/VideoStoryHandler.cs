@@ -6,15 +6,15 @@ public class VideoStoryHandler : MonoBehaviour
 {
     public VideoPlayer player;
     public RawImage image;
-    private RenderTexture text;
+    private RenderTexture renderTexture;
     // Start is called before the first frame update
     void Start()
     {
         // The render texture matches the clip's pixel size and has no depth buffer; player.clip
         // must be set before Start.
-        text = new RenderTexture((int)player.clip.width, (int)player.clip.height, 0);
-        player.targetTexture = text;
-        image.texture = text;
+        renderTexture = new RenderTexture((int)player.clip.width, (int)player.clip.height, 0);
+        player.targetTexture = renderTexture;
+        image.texture = renderTexture;
         var scale = image.transform.localScale;
         image.transform.localScale = scale;
     }

@@ -58,11 +58,11 @@ public class WritingGameManager : MonoBehaviour {
         {
             char_skin = 5;
         }
-		GameObject animalDx =  Instantiate (Resources.Load("WritingGame/Animals/prefabs/animal_" + (char_skin), typeof(GameObject)),animalsContainer.transform,false) as GameObject;
-        animalDx.GetComponent<AnimalController>().InitAnimal("sx");
+		GameObject animalSx =  Instantiate (Resources.Load("WritingGame/Animals/prefabs/animal_" + (char_skin), typeof(GameObject)),animalsContainer.transform,false) as GameObject;
+        animalSx.GetComponent<AnimalController>().InitAnimal("sx");
 		// Both animals come from the same prefab and get opposite side strings.
-		GameObject animalSx =  Instantiate (Resources.Load("WritingGame/Animals/prefabs/animal_" + (char_skin), typeof(GameObject)),animalsContainer.transform,false) as GameObject;	
-        animalSx.GetComponent<AnimalController>().InitAnimal("dx");
+		GameObject animalDx =  Instantiate (Resources.Load("WritingGame/Animals/prefabs/animal_" + (char_skin), typeof(GameObject)),animalsContainer.transform,false) as GameObject;	
+        animalDx.GetComponent<AnimalController>().InitAnimal("dx");
     }
     
     int GetSkin()
@@ -116,11 +116,10 @@ public class WritingGameManager : MonoBehaviour {
 	}
 
 	void PlayAudioTutorial(){
-        // Despite the name, this is a delay: the letter sound plays 2.8 s after the tutorial clip
-        // starts.
-        float tutorialVol = 2.8f;
+        // The letter sound plays 2.8 s after the tutorial clip starts.
+        float letterAudioDelay = 2.8f;
         AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Audio/WritingGame/tutorial/tutorial_1"), new Vector3(0,0,-10));
-        Invoke("PlayAudioLetter", tutorialVol);
+        Invoke("PlayAudioLetter", letterAudioDelay);
 	}
 
     public void PlayAudioLetter(){
