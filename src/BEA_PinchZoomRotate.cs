@@ -106,7 +106,7 @@ public class BEA_PinchZoomRotate : MonoBehaviour {
                     // Converts radians to degrees. The result is scaled by 50 times the frame time
                     // and its sign is flipped so the object turns the same way as the fingers. At
                     // 60 fps, a 10 degree turn of the fingers turns the object about 8.3 degrees.
-                    deltaRadians = deltaRadians * 57.29578f;
+                    deltaRadians = deltaRadians * Mathf.Rad2Deg;
                     float speed = 50f;
                     this.transform.RotateAround(transform.position, Vector3.forward, -deltaRadians * speed * Time.deltaTime);
 

@@ -198,7 +198,6 @@ public class GuiManager : MonoBehaviour {
     /// After these letters an assessment scene runs in place of the positive feedback scene.
     /// </summary>
     private bool HasAssestmentGameToPlay(string letter){
-        // SCALETTA SPRINT 3
         if(letter == "t") return true;
         if(letter == "n") return true;
         if(letter == "e") return true;

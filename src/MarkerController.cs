@@ -153,7 +153,7 @@ public class MarkerController : MonoBehaviour,  IPointerEnterHandler{
             }else if(fadeType == "in"){
                 alpha = Mathf.Lerp(0, 1, i);
             }
-			transform.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, alpha);
+			transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, alpha);
 			yield return null;
 		}
 	}

@@ -6,13 +6,11 @@ public class PopInObject : AnimateObject
     public override void Animate()
     {
         // The current scale is the target, so it must be read before the object collapses to zero.
-        var originalScaleX = transform.localScale.x;
-        var originalScaleY = transform.localScale.y;
-        var originalScaleZ = transform.localScale.z;
+        var originalScale = transform.localScale;
         
         transform.localScale = Vector3.zero;
         Sequence mySequence = DOTween.Sequence();
-        mySequence.Append(transform.DOScale(new Vector3(originalScaleX, originalScaleY, originalScaleZ), duration)).SetEase(easing)
+        mySequence.Append(transform.DOScale(originalScale, duration)).SetEase(easing)
             .SetLoops(loop ? -1 : 1).OnComplete(AnimationComplete);
         mySequence.Play();
     }

@@ -303,7 +303,7 @@ public class Spawner : MonoBehaviour
         // the call returns once an eligible child is hit.
         if (!objectToMove.GetComponent<StaticObjectController>().isMoving)
         {
-            if (sema.turboTaken && objectToMove.gameObject.tag == "Turbo")
+            if (sema.turboTaken && objectToMove.tag == "Turbo")
                 MoveRandomObject(container);
             else
                 objectToMove.GetComponent<StaticObjectController>().StartMove();

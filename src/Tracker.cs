@@ -45,13 +45,12 @@ public class Tracker : MonoBehaviour
         Debug.Log(">Log event: " + eventName);
 
         // Use timestamp & app version as common values
-        string objectName = eventName;
         Dictionary<string, object> dict = new Dictionary<string, object>();
         // Time is UTC text (hour:minute day month-name year), not a sortable timestamp.
         dict.Add("Time", System.DateTime.UtcNow.ToString("HH:mm dd MMMM, yyyy"));
         dict.Add("App_Version", Application.version);
 
-        TrackEvent(objectName, dict);
+        TrackEvent(eventName, dict);
     }
 
     // User finish level

@@ -15,8 +15,6 @@ public class VideoStoryHandler : MonoBehaviour
         renderTexture = new RenderTexture((int)player.clip.width, (int)player.clip.height, 0);
         player.targetTexture = renderTexture;
         image.texture = renderTexture;
-        var scale = image.transform.localScale;
-        image.transform.localScale = scale;
     }
 
     // Update is called once per frame
